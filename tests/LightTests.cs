@@ -11,22 +11,13 @@ public class LightTests
 	{
 		foreach (int pref in new[] { 1, 2 })
 		{
-			File.Delete("PlayerPrefs.txt");
-			PlayerPrefs.SetInt("ligaSombra", pref);
-			Light light = null;
-			Engine.Load(() =>
-			{
-				GameObject luz = new GameObject("Luz");
-				light = luz.AddComponent<Light>();
-				light.shadows = pref == 1 ? LightShadows.None : LightShadows.Hard;
-				luz.AddComponent<LigaSombra>();
-			});
-			Engine.Frame();
+			File.WriteAllText("PlayerPrefs.txt", "ligaSombra=" + pref);
+			Example.Open("quick");
 			LightShadows first = pref == 1 ? LightShadows.Hard : LightShadows.None;
-			Assert.Equal(first, light.shadows);
-			PlayerPrefs.SetInt("ligaSombra", pref == 1 ? 0 : 1);
-			Engine.Frame();
-			Assert.Equal(first, light.shadows);
+			Assert.Equal(first, Example.light.shadows);
+			PlayerPrefs.SetInt("ligaSombra", 3 - pref);
+			Example.Act("Botao_Next");
+			Assert.Equal(first, Example.light.shadows);
 		}
 	}
 }
