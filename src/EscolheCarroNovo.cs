@@ -166,14 +166,14 @@ public class EscolheCarroNovo : MonoBehaviour {
 			{
 				loadedSettings.carsFolders[0] = classToLoad;
 			}
-			// The list starts with classToLoad's cars, and then every entry in carsFolders is
-			// appended. When carsFolders[0] equals classToLoad, that class is loaded twice, so
-			// each of its cars appears twice when cycling.
+			// The list starts with classToLoad's cars, and then every other entry in carsFolders is
+			// appended, so each car is listed once.
 			tempCars = Resources.LoadAll(classToLoad, typeof(GameObject));
 			if (loadedSettings.carsFolders.Length > 0)
 			{
 				foreach (string floder in loadedSettings.carsFolders)
 				{
+					if (floder == classToLoad) continue;
 					UnityEngine.Object[] tmpArray = Resources.LoadAll(floder, typeof(GameObject));
 					int tmpResizeIndex = tempCars.Length;
 					Array.Resize(ref tempCars, tempCars.Length + tmpArray.Length);
@@ -235,6 +235,7 @@ public class EscolheCarroNovo : MonoBehaviour {
 		{
 			foreach (string floder in loadedSettings.carsFolders)
 			{
+				if (floder == classToLoad) continue;
 				UnityEngine.Object[] tmpArray = Resources.LoadAll(floder, typeof(GameObject));
 				int tmpResizeIndex = tempCars.Length;
 				Array.Resize(ref tempCars, tempCars.Length + tmpArray.Length);
@@ -474,9 +475,9 @@ public class EscolheCarroNovo : MonoBehaviour {
 		tempObj.rigidbody.inertiaTensor *= 10;
 		((SoundController)tempObj.GetComponent(typeof(SoundController))).enabled = false;
 		
-		// Each newly shown car starts in colour 0, but corAtual is not reset, so the last pressed
-		// colour index is the one saved.
+		// Each newly shown car starts in colour 0, and corAtual with it, so the colour saved is the one shown.
 		ChangeCarColor(loadedSettings.carAiColors[0]);
+		corAtual = 0;
 		loadedSettings.selectedCarColor[0] = loadedSettings.carAiColors[0];
 		
 	}
@@ -698,11 +699,10 @@ public class EscolheCarroNovo : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The local variable shadows the field, so the field carSelected keeps its old value. The next
-	/// Next or Previous press starts from that old index.
+	/// Shows the car saved under "idVeicSel"; the next Next or Previous press starts from it.
 	/// </summary>
 	public void Continue_Game(){
-		int carSelected = PlayerPrefs.GetInt("idVeicSel");
+		carSelected = PlayerPrefs.GetInt("idVeicSel");
 		carSelection(carSelected, transform.localRotation);	
 	}
 }

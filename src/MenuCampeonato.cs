@@ -30,7 +30,7 @@ public class MenuCampeonato : MonoBehaviour {
 	public string meuVeiculoAtual;
 	public int minhaCorAtual;
 	
-	public int raceLaps = 5;
+	public int raceLaps = 1;
 	public int numCars = 5;
 	
 	public UnityEngine.UI.Text textNumLaps;
@@ -117,6 +117,10 @@ public class MenuCampeonato : MonoBehaviour {
 		
 		telaCampeao.SetActive(false);
 		telaPerdaCampeonato.SetActive(false);
+	}
+	
+	public void Set_Veiculo(string veiculo){
+		meuVeiculoAtual = veiculo;
 	}
 	
 	public void MostraTelaOptions(){

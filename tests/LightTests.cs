@@ -1,8 +1,5 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
-
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class LightTests
 {
@@ -11,12 +8,11 @@ public class LightTests
 	{
 		foreach (int pref in new[] { 1, 2 })
 		{
-			File.WriteAllText("PlayerPrefs.txt", "ligaSombra=" + pref);
-			Example.Open("quick");
+			Play.Open("quick", "ligaSombra=" + pref);
 			LightShadows first = pref == 1 ? LightShadows.Hard : LightShadows.None;
 			Assert.Equal(first, Example.light.shadows);
 			PlayerPrefs.SetInt("ligaSombra", 3 - pref);
-			Example.Act("Botao_Next");
+			Play.Act("Botao_Next");
 			Assert.Equal(first, Example.light.shadows);
 		}
 	}
