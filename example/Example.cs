@@ -86,6 +86,7 @@ public static class Example
 			championship.diffAtual = difficulties;
 			championship.sizeAtual = new[] { "Short", "Medium", "Long" };
 			carMenu = CarMenu(championship.menuEscolheCarro);
+			carMenu.menuPistas.SetActive(false);
 			championship.menuEscolheCarro.SetActive(false);
 			buttonTargets = new MonoBehaviour[] { championship, carMenu };
 		});
@@ -104,7 +105,6 @@ public static class Example
 		script.pistas = trackNames.Select(name => Child(name, script.menuPistas)).ToArray();
 		script.pistas[1].SetActive(false);
 		script.pistas[2].SetActive(false);
-		script.menuPistas.SetActive(false);
 		script.trackNames = trackNames;
 		script.isThreeWide = new[] { false, false, true };
 		script.dificuldade = new[] { 0.9f, 1f, 1.1f };
@@ -150,12 +150,13 @@ public static class Example
 	public static bool Act(string line)
 	{
 		string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
-		if (words.Length > 0 && Enum.GetNames(typeof(KeyCode)).Contains(words[0]))
-			Engine.Release(Enum.Parse<KeyCode>(words[0]));
-		else if (words.Length == 0 || carMenu.botaoCor.Any(b => b.name == words[0] && !b.gameObject.activeInHierarchy) || !buttonTargets.Any(t => t.GetType().GetMethod(words[0]) != null
-			&& Engine.Call(t, words[0], words.Skip(1).ToArray())))
+		string action = words.Length > 0 ? words[0] : "";
+		bool hidden = carMenu.botaoCor.Any(b => b.name == action && !b.gameObject.activeInHierarchy);
+		if (Enum.GetNames(typeof(KeyCode)).Contains(action))
+			Engine.Release(Enum.Parse<KeyCode>(action));
+		else if (hidden || !buttonTargets.Any(t => t.GetType().GetMethod(action) != null && Engine.Call(t, action, words.Skip(1).ToArray())))
 		{
-			Console.WriteLine("unknown action: " + line);
+			Console.WriteLine((hidden ? "hidden button: " : "unknown action: ") + line);
 			return false;
 		}
 		Engine.Frame();

@@ -16,7 +16,7 @@ public class ChampionshipTests
 	[Fact]
 	public void C2_NewContinueAndBackSwitchThePanels()
 	{
-		Play.Open("championship");
+		Play.Open("championship", "fromContinue=1");
 		Play.Act("VaiClasse");
 		Assert.Equal("panels: TodosCamp Classe", Play.Panels);
 		Assert.Equal(0, PlayerPrefs.GetInt("fromContinue"));
@@ -34,6 +34,7 @@ public class ChampionshipTests
 		Play.Act("VaiClasse", "VaiEscolheCarro");
 		Assert.Equal("panels: EscolheCarro MenuCarros BotoesCores", Play.Panels);
 		Assert.Equal("0_Class_B_Car1", Play.Car);
+		Assert.Equal((Color)new Color32(200, 30, 30, 255), Example.carMenu.botaoCor[0].color);
 		Assert.Equal(new[] { "Player", "RSE_Touring", "_Color" }, new[] { Example.settings.playerName, Example.settings.carsFolders[0], Example.settings.shaderColorPropertyName[0] });
 		Assert.Equal(1, PlayerPrefs.GetInt("souCh"));
 	}
@@ -55,16 +56,22 @@ public class ChampionshipTests
 		Assert.Equal("0_Class_B_Car2", Example.championship.meuVeiculoAtual);
 		Assert.Equal("0_Class_B_Car2", Example.settings.selectedCar);
 		Assert.Equal(1, PlayerPrefs.GetInt("idVeicSel"));
+		Assert.Equal(new[] { "0_Class_B", "" }, new[] { Example.settings.carsFolders[0], Example.settings.shaderColorPropertyName[0] });
 	}
 
 	[Fact]
-	public void C5_BackToTheTableSavesTheCarUnderItsClass()
+	public void C5_BackToTheTableSavesTheCarUnderItsClassAndShowsItsTable()
 	{
-		Play.Open("championship", "mSh=_Color", "fld=RSE_Muscle");
-		Play.Act("VaiClasse", "VaiEscolheCarro", "Botao_Next", "Botao_Next", "Cor04", "VoltaParaCampeonato");
-		Assert.Equal(new[] { "RSE_Muscle_Car1", "RSE_Muscle_Car1" }, new[] { Example.championship.meuVeiculoAtual, PlayerPrefs.GetString("RSE_Car_M") });
-		Assert.Equal(new[] { 3, 3 }, new[] { Example.championship.minhaCorAtual, PlayerPrefs.GetInt("RSE_Car_Mc") });
-		Assert.Equal("panels: TodosCamp TabelaMuscle", Play.Panels);
+		string[,] classes = { { "RSE_Touring", "T", "Touring" }, { "RSE_Muscle", "M", "Muscle" }, { "RSE_Super", "S", "Super" },
+			{ "RSE_Exotic", "E", "Exotic" }, { "RSE_Nascar", "N", "Stock" }, { "RSE_TruckNascar", "TR", "Truck" } };
+		for (int i = 0; i < 6; i++)
+		{
+			Play.Open("championship", "mSh=_Color", "fld=" + classes[i, 0]);
+			Play.Act("VaiClasse", "VaiEscolheCarro", "Botao_Next", "Cor04", "VoltaParaCampeonato");
+			Assert.Equal(new[] { "0_Class_B_Car2", "0_Class_B_Car2" }, new[] { Example.championship.meuVeiculoAtual, PlayerPrefs.GetString("RSE_Car_" + classes[i, 1]) });
+			Assert.Equal(new[] { 3, 3 }, new[] { Example.championship.minhaCorAtual, PlayerPrefs.GetInt("RSE_Car_" + classes[i, 1] + "c") });
+			Assert.Equal("panels: TodosCamp Tabela" + classes[i, 2], Play.Panels);
+		}
 	}
 
 	[Fact]

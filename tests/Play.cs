@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -26,4 +27,6 @@ static class Play
 	public static string Car { get { return Example.Preview().name.Replace("(Clone)", ""); } }
 
 	public static string Panels { get { return Example.Show().Split('\n')[0]; } }
+
+	public static string Tracks { get { return string.Join(" ", Example.Show().Split('\n').Where(line => line.StartsWith("track: "))); } }
 }

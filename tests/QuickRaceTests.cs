@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,25 +31,24 @@ public class QuickRaceTests
 	public void Q2_ButtonsAndArrowsCycleTheCarsWithWraparoundUntilDone()
 	{
 		Play.Open("quick", "fld=RSE_Muscle");
-		Play.Act("Botao_Previous");
-		Assert.Equal("RSE_Muscle_Car2", Play.Car);
-		Play.Act("Botao_Next");
-		Assert.Equal("0_Class_B_Car1", Play.Car);
-		Play.Act("LeftArrow");
-		Assert.Equal("RSE_Muscle_Car2", Play.Car);
-		Play.Act("RightArrow", "RightArrow", "RightArrow");
-		Assert.Equal("RSE_Muscle_Car1", Play.Car);
+		string[] actions = { "Botao_Previous", "Botao_Previous", "Botao_Next", "Botao_Next", "LeftArrow", "LeftArrow", "RightArrow", "RightArrow" };
+		string[] shown = actions.Select(action => { Play.Act(action); return Play.Car; }).ToArray();
+		Assert.Equal(new[] { "RSE_Muscle_Car2", "RSE_Muscle_Car1", "RSE_Muscle_Car2", "0_Class_B_Car1", "RSE_Muscle_Car2", "RSE_Muscle_Car1", "RSE_Muscle_Car2", "0_Class_B_Car1" }, shown);
 		Play.Act("Botao_Done", "RightArrow", "LeftArrow");
-		Assert.Equal("RSE_Muscle_Car1", Play.Car);
+		Assert.Equal("0_Class_B_Car1", Play.Car);
 	}
 
 	[Fact]
 	public void Q3_ColoursTintOnlyTheCarShaderMaterials()
 	{
 		Play.Open("quick", "mSh=_Color");
-		Play.Act("Cor05");
 		Material[] materials = Example.Preview().GetComponentsInChildren<MeshRenderer>()[0].materials;
-		Assert.Equal((Color)Example.settings.carAiColors[4], materials[0].GetColor("_Color"));
+		for (int i = 0; i < 9; i++)
+		{
+			Play.Act("Cor0" + (i + 1));
+			Assert.Equal((Color)Example.settings.carAiColors[i], materials[0].GetColor("_Color"));
+			Assert.Equal(i, Example.carMenu.corAtual);
+		}
 		Assert.Equal(new Color(), materials[1].GetColor("_Color"));
 	}
 
@@ -57,10 +57,10 @@ public class QuickRaceTests
 	{
 		Play.Open("quick");
 		Play.Act("LigaPistas", "MudaPistaBaixo");
-		Assert.Contains("panels: MenuPistas\n", Example.Show());
-		Assert.Contains("track: Track_Speedway\nshadows", Example.Show());
+		Assert.Equal("panels: MenuPistas", Play.Panels);
+		Assert.Equal("track: Track_Speedway", Play.Tracks);
 		Play.Act("MudaPistaCima", "MudaPistaCima");
-		Assert.Contains("track: Track_Road\nshadows", Example.Show());
+		Assert.Equal("track: Track_Road", Play.Tracks);
 		Play.Act("LigaCarros");
 		Assert.Equal("panels: MenuCarros", Play.Panels);
 	}
@@ -112,8 +112,9 @@ public class QuickRaceTests
 		Assert.Equal("Track_Speedway", PlayerPrefs.GetString("sctlRSE"));
 		Assert.Null(GameObject.Find("Musica"));
 		Assert.Equal("00_00_Loading", Engine.sceneAsked);
-		Play.Act("MudaPistaCima", "Inicia_Corrida");
+		Play.Act("MudaPistaCima", "LigaCarros", "Cor02", "Inicia_Corrida");
 		Assert.Equal(1, PlayerPrefs.GetInt("isArcade"));
+		Assert.Equal(settings.carAiColors[1], settings.selectedCarColor[0]);
 	}
 
 	[Fact]
