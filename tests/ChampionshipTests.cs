@@ -106,11 +106,13 @@ public class ChampionshipTests
 		Play.Repeat(2, "DesceOpp");
 		Assert.Equal("3", Example.championship.textNumOpp.text);
 		Play.Repeat(5, "SobeOpp");
+		Assert.Equal("11", Example.championship.textNumOpp.text);
 		Play.Repeat(3, "SobeDiff");
 		Assert.Equal("Hard", Example.championship.textDiff.text);
 		Play.Repeat(3, "DesceDiff");
-		Play.Act("GravaPrefsOptions");
-		Assert.Equal(new[] { 2, 11, 0 }, new[] { PlayerPrefs.GetInt("rse_nNumLap"), PlayerPrefs.GetInt("rse_nNumOpp"), PlayerPrefs.GetInt("rse_nDif") });
+		Assert.Equal("Easy", Example.championship.textDiff.text);
+		Play.Act("SobeDiff", "GravaPrefsOptions");
+		Assert.Equal(new[] { 2, 11, 1 }, new[] { PlayerPrefs.GetInt("rse_nNumLap"), PlayerPrefs.GetInt("rse_nNumOpp"), PlayerPrefs.GetInt("rse_nDif") });
 	}
 
 	[Fact]

@@ -100,7 +100,7 @@ public class QuickRaceTests
 	[Fact]
 	public void Q8_StartingTheRaceWritesTheSettingsAndTheShownColour()
 	{
-		Play.Open("quick", "mSh=_Color", "fld=RSE_Muscle", "rse_camPrefName=Chase");
+		Play.Open("quick", "mSh=_Color", "fld=RSE_Muscle", "rse_camPrefName=Chase", "isArcade=1");
 		Play.Act("Botao_Next", "Cor03", "Botao_Next", "SobeLaps", "SobeOpp", "SobeDiff", "LigaPistas", "MudaPistaBaixo", "Inicia_Corrida");
 		IRDSLevelLoadVariables settings = Example.settings;
 		Assert.True(settings.threeWideStyle);
