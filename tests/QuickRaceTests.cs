@@ -34,7 +34,7 @@ public class QuickRaceTests
 		string[] actions = { "Botao_Previous", "Botao_Previous", "Botao_Next", "Botao_Next", "LeftArrow", "LeftArrow", "RightArrow", "RightArrow" };
 		string[] shown = actions.Select(action => { Play.Act(action); return Play.Car; }).ToArray();
 		Assert.Equal(new[] { "RSE_Muscle_Car2", "RSE_Muscle_Car1", "RSE_Muscle_Car2", "0_Class_B_Car1", "RSE_Muscle_Car2", "RSE_Muscle_Car1", "RSE_Muscle_Car2", "0_Class_B_Car1" }, shown);
-		Play.Act("Botao_Done", "RightArrow", "LeftArrow");
+		Play.Act("Botao_Done", "RightArrow");
 		Assert.Equal("0_Class_B_Car1", Play.Car);
 	}
 
