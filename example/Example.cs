@@ -95,8 +95,7 @@ public static class Example
 
 	static EscolheCarroNovo CarMenu(GameObject parent)
 	{
-		GameObject menu = new GameObject("CarMenu");
-		menu.transform.parent = parent?.transform;
+		GameObject menu = Child("CarMenu", parent);
 		EscolheCarroNovo script = menu.AddComponent<EscolheCarroNovo>();
 		script.menuCarros = Panel("MenuCarros", menu);
 		script.menuPistas = Panel("MenuPistas", menu);
@@ -176,8 +175,9 @@ public static class Example
 		string screen = "panels: " + string.Join(" ", panels.Where(p => p && p.activeInHierarchy).Select(p => p.name)) + "\n";
 		foreach (Text text in FindTexts())
 			screen += text.name + ": " + text.text + "\n";
-		if (Preview())
-			screen += "car: " + Preview().name + ", body " + Bytes(Preview().GetComponentsInChildren<MeshRenderer>()[0].materials[0].GetColor(carMenu.mShader)) + "\n";
+		GameObject car = Preview();
+		if (car)
+			screen += "car: " + car.name + ", body " + Bytes(car.GetComponentsInChildren<MeshRenderer>()[0].materials[0].GetColor(carMenu.mShader)) + "\n";
 		foreach (GameObject track in carMenu.pistas.Where(p => p.activeInHierarchy)) screen += "track: " + track.name + "\n";
 		screen += "shadows: " + light.shadows + "\n";
 		if (Engine.label != null) screen += "label: " + Engine.label + "\n";
