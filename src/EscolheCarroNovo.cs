@@ -171,10 +171,10 @@ public class EscolheCarroNovo : MonoBehaviour {
 			tempCars = Resources.LoadAll(classToLoad, typeof(GameObject));
 			if (loadedSettings.carsFolders.Length > 0)
 			{
-				foreach (string floder in loadedSettings.carsFolders)
+				foreach (string folder in loadedSettings.carsFolders)
 				{
-					if (floder == classToLoad) continue;
-					UnityEngine.Object[] tmpArray = Resources.LoadAll(floder, typeof(GameObject));
+					if (folder == classToLoad) continue;
+					UnityEngine.Object[] tmpArray = Resources.LoadAll(folder, typeof(GameObject));
 					int tmpResizeIndex = tempCars.Length;
 					Array.Resize(ref tempCars, tempCars.Length + tmpArray.Length);
 					Array.Copy(tmpArray, 0, tempCars, tmpResizeIndex, tmpArray.Length);
@@ -233,10 +233,10 @@ public class EscolheCarroNovo : MonoBehaviour {
 		tempCars = Resources.LoadAll(classToLoad, typeof(GameObject));
 		if (loadedSettings.carsFolders.Length > 0)
 		{
-			foreach (string floder in loadedSettings.carsFolders)
+			foreach (string folder in loadedSettings.carsFolders)
 			{
-				if (floder == classToLoad) continue;
-				UnityEngine.Object[] tmpArray = Resources.LoadAll(floder, typeof(GameObject));
+				if (folder == classToLoad) continue;
+				UnityEngine.Object[] tmpArray = Resources.LoadAll(folder, typeof(GameObject));
 				int tmpResizeIndex = tempCars.Length;
 				Array.Resize(ref tempCars, tempCars.Length + tmpArray.Length);
 				Array.Copy(tmpArray, 0, tempCars, tmpResizeIndex, tmpArray.Length);
