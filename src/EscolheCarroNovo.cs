@@ -538,7 +538,7 @@ public class EscolheCarroNovo : MonoBehaviour {
 		foreach (MeshRenderer aMesh in meshR) {
 			foreach (Material iMaterial in aMesh.materials) {
 				foreach (Shader aShader in loadedSettings.carShader) {
-					if (iMaterial.shader.name.ToString() == aShader.name.ToString()) {
+					if (iMaterial.shader.name == aShader.name) {
 						iMaterial.SetColor(mShader, carColor);
 					}
 				}
