@@ -5,7 +5,7 @@ using Xunit;
 public class ChampionshipTests
 {
 	[Fact]
-	public void C1_OpenShowsTheNewContinuePanelAndReadsTheClasses()
+	public void OpenShowsTheNewContinuePanelAndReadsTheClasses()
 	{
 		Play.Open("championship", "rseChampAnd_2=1", "rseChampAb_3=1");
 		Assert.Equal("panels: TodosCamp NovoContinue", Play.Panels);
@@ -14,7 +14,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C2_NewContinueAndBackSwitchThePanels()
+	public void NewContinueAndBackSwitchThePanels()
 	{
 		Play.Open("championship", "fromContinue=1");
 		Play.Act("VaiClasse");
@@ -28,7 +28,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C3_ChoosingACarShowsOnlyTheCarPanelWithItsPreview()
+	public void ChoosingACarShowsOnlyTheCarPanelWithItsPreview()
 	{
 		Play.Open("championship", "mSh=_Color", "fld=RSE_Touring");
 		Play.Act("VaiClasse", "VaiEscolheCarro");
@@ -49,7 +49,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C4_DoneTellsTheMenuTheCarAndSavesItsPlaceInAListOfEachCarOnce()
+	public void DoneTellsTheMenuTheCarAndSavesItsPlaceInAListOfEachCarOnce()
 	{
 		Play.Open("championship");
 		Play.Act("VaiClasse", "VaiEscolheCarro", "Botao_Previous", "Botao_Done");
@@ -60,7 +60,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C5_BackToTheTableSavesTheCarUnderItsClassAndShowsItsTable()
+	public void BackToTheTableSavesTheCarUnderItsClassAndShowsItsTable()
 	{
 		string[,] classes = { { "RSE_Touring", "T", "Touring" }, { "RSE_Muscle", "M", "Muscle" }, { "RSE_Super", "S", "Super" },
 			{ "RSE_Exotic", "E", "Exotic" }, { "RSE_Nascar", "N", "Stock" }, { "RSE_TruckNascar", "TR", "Truck" } };
@@ -75,7 +75,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C6_ContinueShowsTheSavedCarAndCyclingGoesOnFromIt()
+	public void ContinueShowsTheSavedCarAndCyclingGoesOnFromIt()
 	{
 		Play.Open("championship", "fld=RSE_Touring", "idVeicSel=3");
 		Play.Act("VaiClasse", "VaiEscolheCarro", "Continue_Game");
@@ -85,7 +85,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C7_StartingAChampionshipRaceLoadsTheTrack()
+	public void StartingAChampionshipRaceLoadsTheTrack()
 	{
 		Play.Open("championship", "voltcar=9");
 		Play.Act("VaiClasse", "VaiEscolheCarro", "Inicia_Corrida_Campeonato");
@@ -95,7 +95,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C8_OptionsStayInTheirBoundsAndAreSaved()
+	public void OptionsStayInTheirBoundsAndAreSaved()
 	{
 		Play.Open("championship");
 		Play.Act("MostraTelaOptions", "DesceLaps");
@@ -116,7 +116,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C9_AChampionOpensTheNextClass()
+	public void AChampionOpensTheNextClass()
 	{
 		Play.Open("championship");
 		Play.Act("VaiCampeao rseX_");
@@ -131,7 +131,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C10_ALostChampionshipShowsItsScreen()
+	public void ALostChampionshipShowsItsScreen()
 	{
 		Play.Open("championship");
 		Play.Act("FimCampeonato");
@@ -139,7 +139,7 @@ public class ChampionshipTests
 	}
 
 	[Fact]
-	public void C11_LeavingByButtonOrEscapeRemovesTheSettingsAndMusic()
+	public void LeavingByButtonOrEscapeRemovesTheSettingsAndMusic()
 	{
 		foreach (string action in new[] { "ExitChamp", "Escape" })
 		{

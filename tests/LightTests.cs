@@ -4,7 +4,7 @@ using Xunit;
 public class LightTests
 {
 	[Fact]
-	public void S1_ShadowsFollowThePrefOnTheFirstFrameOnly()
+	public void ShadowsFollowThePrefOnTheFirstFrameOnly()
 	{
 		foreach (int pref in new[] { 1, 2 })
 		{

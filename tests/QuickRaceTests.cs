@@ -5,7 +5,7 @@ using Xunit;
 public class QuickRaceTests
 {
 	[Fact]
-	public void Q1_OpenShowsTheCarPanelTheDefaultsAndTheFirstCar()
+	public void OpenShowsTheCarPanelTheDefaultsAndTheFirstCar()
 	{
 		Play.Open("quick", "mSh=_Color", "fld=RSE_Touring", "souCh=1");
 		Assert.Equal("panels: MenuCarros BotoesCores", Play.Panels);
@@ -28,7 +28,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q2_ButtonsAndArrowsCycleTheCarsWithWraparoundUntilDone()
+	public void ButtonsAndArrowsCycleTheCarsWithWraparoundUntilDone()
 	{
 		Play.Open("quick", "fld=RSE_Muscle");
 		string[] actions = { "Botao_Previous", "Botao_Previous", "Botao_Next", "Botao_Next", "LeftArrow", "LeftArrow", "RightArrow", "RightArrow" };
@@ -39,7 +39,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q3_ColoursTintOnlyTheCarShaderMaterials()
+	public void ColoursTintOnlyTheCarShaderMaterials()
 	{
 		Play.Open("quick", "mSh=_Color");
 		Material[] materials = Example.Preview().GetComponentsInChildren<MeshRenderer>()[0].materials;
@@ -53,7 +53,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q4_TracksWrapAndThePanelsSwitch()
+	public void TracksWrapAndThePanelsSwitch()
 	{
 		Play.Open("quick");
 		Play.Act("LigaPistas", "MudaPistaBaixo");
@@ -66,7 +66,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q5_LapsStepByFiveWithinFiveAndAHundred()
+	public void LapsStepByFiveWithinFiveAndAHundred()
 	{
 		Play.Open("quick");
 		Play.Act("DesceLaps");
@@ -78,7 +78,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q6_RivalsStepByTwoWithinThreeAndEleven()
+	public void RivalsStepByTwoWithinThreeAndEleven()
 	{
 		Play.Open("quick");
 		Play.Repeat(2, "DesceOpp");
@@ -88,7 +88,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q7_DifficultyStaysWithinItsThreeNames()
+	public void DifficultyStaysWithinItsThreeNames()
 	{
 		Play.Open("quick");
 		Play.Repeat(2, "DesceDiff");
@@ -98,7 +98,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q8_StartingTheRaceWritesTheSettingsAndTheShownColour()
+	public void StartingTheRaceWritesTheSettingsAndTheShownColour()
 	{
 		Play.Open("quick", "mSh=_Color", "fld=RSE_Muscle", "rse_camPrefName=Chase", "isArcade=1");
 		Play.Act("Botao_Next", "Cor03", "Botao_Next", "SobeLaps", "SobeOpp", "SobeDiff", "LigaPistas", "MudaPistaBaixo", "Inicia_Corrida");
@@ -118,7 +118,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q9_LeavingRemovesTheSettingsAndMusicAndEscapeLoadsSceneZero()
+	public void LeavingRemovesTheSettingsAndMusicAndEscapeLoadsSceneZero()
 	{
 		Play.Open("quick");
 		Play.Act("Volta");
@@ -131,7 +131,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q10_ThePreviewIsHeldByItsBrake()
+	public void ThePreviewIsHeldByItsBrake()
 	{
 		Play.Open("quick");
 		Play.Act("Botao_Next");
@@ -139,7 +139,7 @@ public class QuickRaceTests
 	}
 
 	[Fact]
-	public void Q11_DoneWritesTheSelectedCar()
+	public void DoneWritesTheSelectedCar()
 	{
 		Play.Open("quick");
 		Play.Act("Botao_Next", "Botao_Done");
